@@ -911,11 +911,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 						//
 						int	index = string.IsNullOrEmpty(After) ? -1 : s.IndexOf(After);
 						// A missing or empty After gives -1, and a tool IndexOf cannot find also
-						// gives -1; both land at position 0. An After found at index 0 also
-						// inserts at 0, before that tool rather than after it, because the test is
-						// 0 >= index. Any other match inserts one past it: After at index 3 puts
-						// the new tool at 4.
-						if (0 >= index)
+						// gives -1; both land at position 0. A match inserts one past it: After
+						// at index 3 puts the new tool at 4.
+						if (0 > index)
 							s.Insert(Id, 0);
 						else
 							s.Insert(Id, index + 1);
@@ -934,13 +932,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 					//
 					int	index = string.IsNullOrEmpty(After) ? -1 : g.Items.IndexOf(After);
 					UltraExplorerBarItem	item;
-					// Unlike the toolbar branch, a match here inserts at index itself, not index +
-					// 1. After at index 3 puts the new item at 3, ahead of the After item, and a
-					// match at 0 or no match puts it first.
-					if (0 >= index)
+					// As in the toolbar branch, a match inserts one past it, and no match puts
+					// the new item first.
+					if (0 > index)
 						item = g.Items.Insert(0, Id);
 					else
-						item = g.Items.Insert(index, Id);
+						item = g.Items.Insert(index + 1, Id);
 
 					// The item's text, tooltip, style and image are copied from the toolbar tool
 					// with the same key. When the manager has no such tool, the item keeps only

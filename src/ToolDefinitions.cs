@@ -1154,8 +1154,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 			if (null == catId || null == manager.ResourceManager)
 				return;
 
-			// The key format here is "Caption.Category.<catId>".
-			string captionCat = manager.ResourceManager.GetString("Caption.Category." + catId);
+			// The key is "Category.<catId>.Caption", as in MenuDefinition.SetupSharedProperties.
+			string captionCat = manager.ResourceManager.GetString("Category." + catId + ".Caption");
 
 			if (null != captionCat)
 			{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
@@ -81,14 +80,14 @@ namespace QuantToolbar.Tests
 	{
 		readonly ResourceManager m_strings = Fixture.Attribute.GetToolResource(Fixture.Assembly);
 
-		public override string GetString(string name, CultureInfo culture)
+		public override string GetString(string name)
 		{
-			return m_strings.GetString(name, culture);
+			return m_strings.GetString(name);
 		}
 
-		public override object GetObject(string name, CultureInfo culture)
+		public override object GetObject(string name)
 		{
-			return name.EndsWith("Image") ? new Bitmap(16, 16) : m_strings.GetObject(name, culture);
+			return name.EndsWith("Image") ? new Bitmap(16, 16) : m_strings.GetObject(name);
 		}
 	}
 
