@@ -13,7 +13,10 @@ namespace QuantToolbar.Tests
 {
 	public class DropdownShortcutLayoutTests
 	{
-		/// <summary>The user presses Alt+Left in a text box of the form (the keys go through X).</summary>
+		/// <summary>
+		/// The user presses Alt+Left in a text box of the form (the keys go through X); waits
+		/// until a tool runs, or for two seconds.
+		/// </summary>
 		static void PressAltLeft(Form form)
 		{
 			TextBox box = new TextBox();
@@ -21,17 +24,19 @@ namespace QuantToolbar.Tests
 			form.Activate();
 			box.Focus();
 			Cursor.Position = form.PointToScreen(new Point(5, 60));
-			Pump(200);
+			Pump(() => form.ContainsFocus, 3000);
 			Assert.True(form.ContainsFocus);
+			int calls = Log.Calls.Count;
 			using (Process p = Process.Start(new ProcessStartInfo("xdotool", "keydown alt key Left keyup alt") { UseShellExecute = false }))
 				p.WaitForExit();
-			Pump(500);
+			Pump(() => Log.Calls.Skip(calls).Any(c => c.Contains(".Execute")), 2000);
 		}
 
-		static void Pump(int milliseconds)
+		static void Pump(Func<bool> done, int milliseconds)
 		{
-			for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(10))
+			for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); !done() && DateTime.Now < end; Thread.Sleep(10))
 				Application.DoEvents();
+			Application.DoEvents();
 		}
 
 		[Fact]
