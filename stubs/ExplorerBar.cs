@@ -1,6 +1,7 @@
 // Stand-in for the commercial control suite that src/ is built on (no package registry serves
 // it), written from what src/ calls. It draws nothing. See shared/STANDIN.md and the README.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Shared;
@@ -132,39 +133,28 @@ namespace Infragistics.Win.UltraWinExplorerBar
 		{
 			if (point.X < 0 || point.X >= ClientSize.Width || point.Y < 0)
 				return null;
-			int row = 0;
-			foreach (UltraExplorerBarGroup g in m_groups)
-			{
-				row++;
-				if (!g.Expanded)
-					continue;
-				foreach (UltraExplorerBarItem item in g.Items)
-				{
-					if (point.Y / RowHeight == row)
-						return item;
-					row++;
-				}
-			}
-			return null;
+			List<UltraExplorerBarItem> rows = Rows();
+			int row = point.Y / RowHeight;
+			return row < rows.Count ? rows[row] : null;
 		}
 
 		/// <summary>Gets the row of an item, or -1 where it has none.</summary>
 		internal int RowOf(UltraExplorerBarItem item)
 		{
-			int row = 0;
+			return Rows().IndexOf(item);
+		}
+
+		/// <summary>The rows from the top: null for a group's header, then its items if expanded.</summary>
+		private List<UltraExplorerBarItem> Rows()
+		{
+			List<UltraExplorerBarItem> rows = new List<UltraExplorerBarItem>();
 			foreach (UltraExplorerBarGroup g in m_groups)
 			{
-				row++;
-				if (!g.Expanded)
-					continue;
-				foreach (UltraExplorerBarItem i in g.Items)
-				{
-					if (i == item)
-						return row;
-					row++;
-				}
+				rows.Add(null);
+				if (g.Expanded)
+					rows.AddRange(g.Items);
 			}
-			return -1;
+			return rows;
 		}
 
 		internal void FireGroupClick(UltraExplorerBarGroup group)
@@ -454,14 +444,16 @@ namespace Infragistics.Win.UltraWinExplorerBar
 		/// <summary>Adds an item; a key that is not empty must be new.</summary>
 		public UltraExplorerBarItem Add(UltraExplorerBarItem item)
 		{
-			InsertUnique(Count, item);
-			item.SetParentCollection(this);
-			return item;
+			return InsertAt(Count, item);
 		}
 
 		public UltraExplorerBarItem Insert(int index, string key)
 		{
-			UltraExplorerBarItem item = new UltraExplorerBarItem(key);
+			return InsertAt(index, new UltraExplorerBarItem(key));
+		}
+
+		private UltraExplorerBarItem InsertAt(int index, UltraExplorerBarItem item)
+		{
 			InsertUnique(index, item);
 			item.SetParentCollection(this);
 			return item;
