@@ -218,9 +218,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 
 		public int ItemCount
 		{
-			// Reads count, items and indexes from this wrap's tool only, while AddItem and
-			// ClearItems write to every wrap. The numbers agree only as long as all changes go
-			// through the methods that loop over every wrap.
+			// Reads count, items and indexes from this wrap's tool only; every method that
+			// changes the list changes it in every wrap, so the numbers agree.
 			get { return GetComboBoxTool().ValueList.ValueListItems.Count; }
 		}
 		#endregion ItemCount
@@ -286,12 +285,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 		}
 		#endregion
 		#region RemoveAt
-		/// <summary>
-		/// Unlike Remove, this changes only this wrap's list, so the other managers keep the item.
-		/// </summary>
 		public void RemoveAt(int index)
 		{
-			GetComboBoxTool().ValueList.ValueListItems.RemoveAt(index);
+			UltraToolbarsManagerWrap	mgr = tool.ToolbarsManager as UltraToolbarsManagerWrap;
+			foreach (UltraToolbarsManagerWrap wrap in mgr.Manager.ManagerWraps)
+			{
+				if (wrap.Tools.Exists(tool.Key))
+				{
+					wrap.EventManager.AllEventsEnabled = false;
+
+					if (wrap.Tools[tool.Key] is ComboBoxTool t)
+						t.ValueList.ValueListItems.RemoveAt(index);
+
+					wrap.EventManager.AllEventsEnabled = true;
+				}
+			}
 		}
 		#endregion
 		#region SelectedIndex
@@ -1002,9 +1010,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 		#region Enabled
 		public bool Enabled
 		{
-			// Only an explicit True counts as enabled. Default or False reads as disabled, even if
-			// the item would inherit enabled from its group.
-			get { return DefaultableBoolean.True == m_item.Settings.Enabled; }
+			// Only an explicit False reads as disabled; Default, the state every item starts in,
+			// is shown enabled.
+			get { return DefaultableBoolean.False != m_item.Settings.Enabled; }
 			set
 			{
 				m_item.Settings.Enabled = value ? DefaultableBoolean.True : DefaultableBoolean.False;

@@ -1193,17 +1193,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 		}
 
 		/// <summary>
-		/// The image is removed first because the list already holds one under this key. The new
-		/// image is appended, so its index is read after adding. Only tools that exist now get the
-		/// new index.
+		/// An image already held under this key is replaced in place, so every other image keeps
+		/// its index; a new one is appended. Only tools that exist now get the index.
 		/// </summary>
 		public void SetToolImage(string id, Image image)
 		{
-			// If this id exists, remove it first.
+			// If this id exists, replace its image where it stands.
 			if (m_imageListSmall.Images.ContainsKey(id))
-				m_imageListSmall.Images.RemoveByKey(id);
-
-			m_imageListSmall.Images.Add(id, image);
+				m_imageListSmall.Images[m_imageListSmall.Images.IndexOfKey(id)] = image;
+			else
+				m_imageListSmall.Images.Add(id, image);
 			int imageIndex = m_imageListSmall.Images.IndexOfKey(id);
 			foreach (UltraToolbarsManagerWrap w in m_managerWraps.Values)
 			{

@@ -71,9 +71,16 @@ namespace QuantToolbar.Tests
 		{
 			using (Fixture f = new Fixture())
 			{
+				Bitmap lime = new Bitmap(16, 16);
+				using (Graphics g = Graphics.FromImage(lime))
+					g.Clear(Color.Lime);
 				f.Manager.SetToolImage("Grid", new Bitmap(16, 16));
+				f.Manager.SetToolImage("Save", new Bitmap(16, 16));
+				f.Manager.SetToolImage("Grid", lime);
 				ImageList images = Fixture.Suite(f.Form).ImageListSmall;
 				Assert.Equal(images.Images.IndexOfKey("Grid"), f.OnBar("Standard", "Grid").SharedProps.AppearancesSmall.Appearance.Image);
+				Assert.Equal(images.Images.IndexOfKey("Save"), f.OnBar("Standard", "Save").SharedProps.AppearancesSmall.Appearance.Image);
+				Assert.Equal(Color.Lime.ToArgb(), ((Bitmap)images.Images["Grid"]).GetPixel(8, 8).ToArgb());
 
 				Assert.Equal("New", f.Manager.FindToolByShortcut(Shortcut.CtrlN));
 				Assert.Null(f.Manager.FindToolByShortcut(Shortcut.F12));

@@ -84,13 +84,15 @@ namespace QuantToolbar.Tests
 				UltraExplorerBar bar = Setup(f);
 				UltraExplorerBarItem grid = bar.Groups["Nav"].Items["Grid"];
 				List<Rectangle> bounds = new List<Rectangle>();
-				f.Manager.RegisterToolHandler("Grid", new Log("Grid") { OnSetState = s => { s.Enabled = false; ((ICheckToolState)s).Checked = true; s.Tooltip = "Show grid"; bounds.Add(s.Bounds); } });
+				List<bool> enabled = new List<bool>();
+				f.Manager.RegisterToolHandler("Grid", new Log("Grid") { OnSetState = s => { enabled.Add(s.Enabled); s.Enabled = false; ((ICheckToolState)s).Checked = true; s.Tooltip = "Show grid"; bounds.Add(s.Bounds); } });
 				f.Manager.RegisterToolHandler("Browse", new Log("Browse"));
 				bar.Groups["Nav"].Items["Browse"].Settings.Style = ItemStyle.Label;
 				f.Manager.UpdateToolbarsStates();
 
 				Assert.Equal(new[] { "Grid.new", "Browse.new", "Grid.SetState Grid", "Grid.SetState Grid" }, Log.Calls.Where(c => c.StartsWith("Grid") || c.StartsWith("Browse")));
 				Assert.Contains("Open.SetState Open", Log.Calls);
+				Assert.Equal(new[] { true, true }, enabled);
 				Assert.Equal(Infragistics.Win.DefaultableBoolean.False, grid.Settings.Enabled);
 				Assert.True(grid.Checked);
 				Assert.Equal("Show grid", grid.ToolTipText);

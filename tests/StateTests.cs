@@ -46,7 +46,7 @@ namespace QuantToolbar.Tests
 				zoom.Remove(300);
 				Assert.Equal(new[] { 0, 2 }, new[] { side.SelectedIndex, side.ValueList.ValueListItems.Count });
 				zoom.RemoveAt(1);
-				Assert.Equal(new[] { 1, 2 }, new[] { zoom.ItemCount, side.ValueList.ValueListItems.Count });
+				Assert.Equal(new object[] { 1, 1, 100 }, new object[] { zoom.ItemCount, side.ValueList.ValueListItems.Count, side.ValueList.ValueListItems[0].DataValue });
 				zoom.ClearItems();
 				Assert.Equal(new[] { 0, 0 }, new[] { zoom.ItemCount, side.ValueList.ValueListItems.Count });
 				Assert.Null(zoom.SelectedItem);
