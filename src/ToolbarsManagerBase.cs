@@ -259,7 +259,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 
 		/// <summary>
 		/// The new wrap copies the current Customizable and ToolbarStyle settings. An existing
-		/// paneId is overwritten in the map.
+		/// paneId is overwritten in the map, and the wrap it held is disposed.
 		/// </summary>
 		public void AddPane(string paneId, Control control)
 		{
@@ -276,6 +276,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 			// This method can be called when new pane is added for various purposes.
 			// If the panel Id exiss, the control visibility bridge holder would be
 			// renewed with the new UI component.
+			UltraToolbarsManagerWrap old;
+			if (m_managerWraps.TryGetValue(paneId, out old))
+				old.Dispose();
 			m_managerWraps[paneId] = w;
 		}
 
