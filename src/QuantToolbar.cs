@@ -964,7 +964,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 						// list, so items with and without images still line up. That key must
 						// exist in ImageListSmall.
 						if (null == tool.SharedProps.AppearancesSmall.Appearance.Image)
-							item.Settings.AppearancesSmall.Appearance.Image = manager.ImageListSmall.Images["*Empty*"];
+							item.Settings.AppearancesSmall.Appearance.Image = manager.ImageListSmall.Images[ToolbarsManagerBase.EmptyImage];
 						else
 							item.Settings.AppearancesSmall.Appearance.Image = tool.SharedProps.AppearancesSmall.Appearance.Image;
 					}

@@ -869,7 +869,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 		{
 			// The item is keyed by Id and is added even when no tool is found. In that case it
 			// keeps an empty text.
-			Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarItem uexbar = group.Items.Add(this.Id);
+			Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarItem item = group.Items.Add(this.Id);
 
 			Infragistics.Win.UltraWinToolbars.ToolBase tool = toolbarsMgr.GetRepresentativeTool(this.Id);
 
@@ -877,19 +877,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 			{
 				// Mnemonic markers are stripped for the navigator; for example, "&Open" becomes
 				// "Open".
-				uexbar.Text = tool.SharedProps.Caption.Replace("&", string.Empty);
+				item.Text = tool.SharedProps.Caption.Replace("&", string.Empty);
 
-				uexbar.ToolTipText = tool.SharedProps.ToolTipText;
+				item.ToolTipText = tool.SharedProps.ToolTipText;
 
 				// Don't remove this. 
 				// Infragistics の仕様上、とりあえずイメージをセットしないと表示されない。
 				if (null == tool.SharedProps.AppearancesSmall.Appearance.Image)
 				{
-					uexbar.Settings.AppearancesSmall.Appearance.Image = toolbarsMgr.ImageListSmall.Images["*Empty*"];
+					item.Settings.AppearancesSmall.Appearance.Image = toolbarsMgr.ImageListSmall.Images[ToolbarsManagerBase.EmptyImage];
 				}
 				else
 				{
-					uexbar.Settings.AppearancesSmall.Appearance.Image = tool.SharedProps.AppearancesSmall.Appearance.Image;
+					item.Settings.AppearancesSmall.Appearance.Image = tool.SharedProps.AppearancesSmall.Appearance.Image;
 				}
 			}
 			else
