@@ -80,9 +80,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Quantitative.Toolbar
 			using (System.IO.Stream stream = assembly.GetManifestResourceStream(m_toolDefinitionResource))
 			{
 				System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(ToolDefinitions));
-				ToolDefinitions defs = (ToolDefinitions) serializer.Deserialize(stream);
-
-				return defs;
+				return (ToolDefinitions) serializer.Deserialize(stream);
 			}
 		}
 
